@@ -205,5 +205,119 @@ namespace DorreVik.WinForms.SSXBarcode4
         public Result()
         {
         }
+
+        /// <summary>
+        /// Fills every field from the engine's results of the last Analyze on barcodeId, for the
+        /// result at resultIndex.
+        /// </summary>
+        internal void FillResult(int barcodeId, int resultIndex)
+        {
+            int iRet, x, y, w, h, value;
+
+            iRet = WorkerImports.WorkerGetResultArea(barcodeId, resultIndex, out x, out y, out w, out h);
+            if (iRet != 0)
+            {
+                ErrorHandler.HandleBarcodeError(iRet);
+            }
+            area = new Rectangle(x, y, w, h);
+
+            iRet = WorkerImports.WorkerGetResultPoint1(barcodeId, resultIndex, out x, out y);
+            if (iRet != 0)
+            {
+                ErrorHandler.HandleBarcodeError(iRet);
+            }
+            p1 = new Point(x, y);
+
+            iRet = WorkerImports.WorkerGetResultPoint2(barcodeId, resultIndex, out x, out y);
+            if (iRet != 0)
+            {
+                ErrorHandler.HandleBarcodeError(iRet);
+            }
+            p2 = new Point(x, y);
+
+            iRet = WorkerImports.WorkerGetResultPoint3(barcodeId, resultIndex, out x, out y);
+            if (iRet != 0)
+            {
+                ErrorHandler.HandleBarcodeError(iRet);
+            }
+            p3 = new Point(x, y);
+
+            iRet = WorkerImports.WorkerGetResultPoint4(barcodeId, resultIndex, out x, out y);
+            if (iRet != 0)
+            {
+                ErrorHandler.HandleBarcodeError(iRet);
+            }
+            p4 = new Point(x, y);
+
+            iRet = WorkerImports.WorkerGetResultSkew(barcodeId, resultIndex, out skew);
+            if (iRet != 0)
+            {
+                ErrorHandler.HandleBarcodeError(iRet);
+            }
+
+            iRet = WorkerImports.WorkerGetResultConfidence(barcodeId, resultIndex, out confidence);
+            if (iRet != 0)
+            {
+                ErrorHandler.HandleBarcodeError(iRet);
+            }
+
+            iRet = WorkerImports.WorkerGetResultValidCheckSum(barcodeId, resultIndex, out value);
+            if (iRet != 0)
+            {
+                ErrorHandler.HandleBarcodeError(iRet);
+            }
+            validCheckSum = System.Convert.ToBoolean(value);
+
+            iRet = WorkerImports.WorkerGetResultNumberCheckSumChars(barcodeId, resultIndex, out numberCheckSumChars);
+            if (iRet != 0)
+            {
+                ErrorHandler.HandleBarcodeError(iRet);
+            }
+
+            iRet = WorkerImports.WorkerGetResultLength(barcodeId, resultIndex, out length);
+            if (iRet != 0)
+            {
+                ErrorHandler.HandleBarcodeError(iRet);
+            }
+
+            barcodeValue = "";
+            iRet = WorkerImports.WorkerGetResultValue(barcodeId, resultIndex, ref barcodeValue);
+            if (iRet != 0)
+            {
+                ErrorHandler.HandleBarcodeError(iRet);
+            }
+
+            barcodeName = "";
+            iRet = WorkerImports.WorkerGetResultName(barcodeId, resultIndex, ref barcodeName);
+            if (iRet != 0)
+            {
+                ErrorHandler.HandleBarcodeError(iRet);
+            }
+
+            // The engine gives the BarcodeType enum's own number.
+            iRet = WorkerImports.WorkerGetResultType(barcodeId, resultIndex, out value);
+            if (iRet != 0)
+            {
+                ErrorHandler.HandleBarcodeError(iRet);
+            }
+            barcodeType = (BarcodeType)value;
+
+            barcodeData = new char[length];
+            barcodeDataAsByte = new byte[length];
+            for (int i = 0; i < length; i++)
+            {
+                iRet = WorkerImports.WorkerGetResultData(barcodeId, resultIndex, i, out barcodeData[i]);
+                if (iRet != 0)
+                {
+                    ErrorHandler.HandleBarcodeError(iRet);
+                }
+
+                iRet = WorkerImports.WorkerGetResultDataAsByte(barcodeId, resultIndex, i, out barcodeDataAsByte[i]);
+                if (iRet != 0)
+                {
+                    ErrorHandler.HandleBarcodeError(iRet);
+                }
+            }
+        }
     }
 }

@@ -30,6 +30,7 @@ namespace DorreVik.WinForms.SSXBarcode4
 		private int width;
 		private byte[] barcodeData;
 		protected int workerBarcodeType;
+		private BarcodeType barcodeType;
 		private int barWidth;
 		private int requiredHeight;
 		private int requiredWidth;
@@ -82,6 +83,7 @@ namespace DorreVik.WinForms.SSXBarcode4
 			requiredWidth = 0;
 			barcodeData = new byte[0];
 			workerBarcodeType = 256; //Code39Barcode is the default
+			barcodeType = BarcodeType.Code39Barcode;
 		}
 
 		public WriterBase(SSXBarcode aBCParent)
@@ -598,8 +600,7 @@ namespace DorreVik.WinForms.SSXBarcode4
 		/// </summary>
 		protected internal BarcodeType BarcodeType
 		{	get{
-				   // The stored worker code is cast straight back to the enum.
-				   return (BarcodeType)workerBarcodeType;
+				   return barcodeType;
 			   }
 			set
 			{
@@ -659,6 +660,7 @@ namespace DorreVik.WinForms.SSXBarcode4
 				{
 					ErrorHandler.HandleBarcodeError(iRet);
 				}
+				barcodeType = value;
 			}
 		}
 	}
