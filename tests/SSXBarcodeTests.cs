@@ -164,7 +164,7 @@ public class SSXBarcodeTests
         using (Bitmap bitmap = new Bitmap(Path.Combine(Data, "code128.bmp")))
         {
             Reader reader = barcode.reader;
-            reader.BarcodeTypes = new[] { BarcodeType.PDF417Barcode, BarcodeType.DataMatrixBarcode };
+            reader.BarcodeTypes = new[] { BarcodeType.PDF417Barcode, BarcodeType.DataMatrixBarcode, BarcodeType.PDF417Barcode };
             Assert.Equal(new[] { BarcodeType.PDF417Barcode, BarcodeType.DataMatrixBarcode }, reader.BarcodeTypes.Cast<BarcodeType>());
             Assert.Empty(reader.Analyze(bitmap));
 

@@ -489,15 +489,17 @@ namespace DorreVik.WinForms.SSXBarcode4
                 for (int i = 0; i < size; i++)
                 {
                     BarcodeType p = (BarcodeType)value.GetValue(i);
+                    // A type listed again adds nothing more, so its bit is added once.
+                    if (Array.IndexOf(value, value.GetValue(i)) < i)
+                    {
+                        continue;
+                    }
                     #region switch
                     // Each type adds its bit to the mask; this must mirror the getter's bit order.
                     // UnknownBarcode and unlisted values add nothing.
                     switch (p)
                     {
                         case BarcodeType.Industry2of5Barcode:
-                            // The values are added, not OR-ed, so listing the same type twice adds
-                            // its bit twice and carries into the next bit. For example,
-                            // Industry2of5 twice gives 2, which is Interleaved2of5.
                             barcodes += 1;
                             break;
                         case BarcodeType.Interleaved2of5Barcode:
