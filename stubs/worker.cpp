@@ -12,6 +12,8 @@
  * OutsideVerticalTextOffset do not change the image.
  * Reader settings: IncludeControlCharacters is kept only; AppendCheckSum off validates and strips
  * the Code 39 check character; CPUOptimizationEnabled on stops the decoder trying harder.
+ * An image made by WorkerCreateBarcode stays under its handle until the process ends: the component
+ * has no call that frees one.
  */
 #include <zint.h>
 #define ZX_USE_UTF8

@@ -187,7 +187,7 @@ public class SSXBarcodeTests
             Assert.Contains("1 bit per pixel", e.Message);
 
             barcode.writer.BarcodeType = BarcodeType.EAN13Barcode;
-            barcode.writer.BarcodeValue = "NOT DIGITS";
+            barcode.writer.BarcodeValue = "12345ABCDEFG";
             e = Assert.Throws<InternalErrorException>(() => barcode.writer.Create());
             Assert.Contains("barcode engine error", e.Message);
         }
