@@ -334,6 +334,17 @@ static int encode(Engine *e, int barWidth, zint_symbol **out)
 	return 0;
 }
 
+// The image size a symbol needs: its bitmap with the white space on each side.
+static int neededWidth(const Engine *e, const zint_symbol *s)
+{
+	return s->bitmap_width + 2 * e->horizontalWhiteSpace;
+}
+
+static int neededHeight(const Engine *e, const zint_symbol *s)
+{
+	return s->bitmap_height + 2 * e->verticalWhiteSpace;
+}
+
 extern "C" int WorkerCreateBarcode(int id, int *handle)
 {
 	ENGINE(id);
@@ -341,30 +352,23 @@ extern "C" int WorkerCreateBarcode(int id, int *handle)
 	int barWidth = std::max(e->minimumBarWidth, 1);
 	zint_symbol *s = nullptr;
 	int ret = encode(e, barWidth, &s);
-	int needW = 0, needH = 0;
-	if (!ret) {
-		needW = s->bitmap_width + 2 * e->horizontalWhiteSpace;
-		needH = s->bitmap_height + 2 * e->verticalWhiteSpace;
-		if (!e->autoSize && (needW > e->width || needH > e->height))
-			ret = ERR_TOO_SMALL;
-	}
+	if (!ret && !e->autoSize && (neededWidth(e, s) > e->width || neededHeight(e, s) > e->height))
+		ret = ERR_TOO_SMALL;
 	// AdjustBarWidth: the widest bars that still fit Width x Height.
 	while (!ret && !e->autoSize && e->adjustBarWidth) {
 		zint_symbol *wider = nullptr;
 		if (encode(e, barWidth + 1, &wider) == 0
-				&& wider->bitmap_width + 2 * e->horizontalWhiteSpace <= e->width
-				&& wider->bitmap_height + 2 * e->verticalWhiteSpace <= e->height) {
+				&& neededWidth(e, wider) <= e->width && neededHeight(e, wider) <= e->height) {
 			ZBarcode_Delete(s);
 			s = wider;
 			barWidth++;
-			needW = s->bitmap_width + 2 * e->horizontalWhiteSpace;
-			needH = s->bitmap_height + 2 * e->verticalWhiteSpace;
 		} else {
 			ZBarcode_Delete(wider);
 			break;
 		}
 	}
 	if (!ret) {
+		int needW = neededWidth(e, s), needH = neededHeight(e, s);
 		Image image;
 		image.width = e->autoSize ? needW : e->width;
 		image.height = e->autoSize ? needH : e->height;
@@ -424,7 +428,8 @@ static BarcodeFormats formatsFor(int mask)
 // The BarcodeType enum's number for a result; 0 where the mask does not ask for it.
 static int typeOf(const Result &r, int mask)
 {
-	const std::string text = r.text();
+	// Full ASCII text means the extended form of Code 39 or Code 93.
+	bool basic = r.text().find_first_not_of("0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ -.$/+%") == std::string::npos;
 	int type = 0;
 	switch (r.format()) {
 	case BarcodeFormat::ITF: type = 2; break;
@@ -437,10 +442,10 @@ static int typeOf(const Result &r, int mask)
 	case BarcodeFormat::PDF417: type = 24; break;
 	case BarcodeFormat::DataMatrix: type = 25; break;
 	case BarcodeFormat::Code39:
-		type = (mask & 256) && text.find_first_not_of("0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ -.$/+%") == std::string::npos ? 9 : 10;
+		type = (mask & 256) && basic ? 9 : 10;
 		break;
 	case BarcodeFormat::Code93:
-		type = (mask & 1024) && text.find_first_not_of("0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ -.$/+%") == std::string::npos ? 12 : 13;
+		type = (mask & 1024) && basic ? 12 : 13;
 		break;
 	default: break;
 	}
