@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using DorreVik.WinForms.Common;
 using DorreVik.WinForms.SSXBarcode4;
@@ -78,6 +79,30 @@ public class SSXBarcodeTests
             Assert.True(result.ValidCheckSum);
             Assert.Equal(new Point(50, 50), result.Point1);
         }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    static void LeaveAWriterWithTheFont(Font font)
+    {
+        Writer writer = new Writer(null);
+        writer.TextFont = font;
+        writer.OutsideTextFont = font;
+    }
+
+    [Fact]
+    public void AWriterWithoutAComponentAsksTheEngineAndItsFinalizerLeavesTheCallersFonts()
+    {
+        InternalErrorException e = Assert.Throws<InternalErrorException>(() => new Writer(null).Create());
+        Assert.Contains("barcode engine error", e.Message);
+
+        Font font = new Font("Arial", 12);
+        for (int i = 0; i < 3; i++)
+        {
+            LeaveAWriterWithTheFont(font);
+        }
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        Assert.NotEqual(IntPtr.Zero, font.ToHfont());
     }
 
     [Fact]

@@ -100,7 +100,7 @@ namespace DorreVik.WinForms.Loader
 			{
 				//Each new process increments the ref count for that app domain
 				//When the process exits, the ref count for that app domain decrements
-				if (++m_iRefCount == 1)
+				if (Interlocked.Increment(ref m_iRefCount) == 1)
 				{		
 					//This is a kludge to enable loading the worker DLL from the resource assembly
 					//and not loading the worker DLL from disk. This file is created manually.															
@@ -205,11 +205,12 @@ namespace DorreVik.WinForms.Loader
 			{
 				string strError = "Zero length resource found by the name of ";
 				strError += strResourceName;
+				ssmStream.Close();
 				throw new WorkerLoaderException(strError);
 			}
 
-			BinaryReader binReader = new BinaryReader(ssmStream);
-
+			// Disposing the reader at the end of the block also closes the resource stream.
+			using (BinaryReader binReader = new BinaryReader(ssmStream))
 			{
 				/////
 				// Get the compresssion blocking information

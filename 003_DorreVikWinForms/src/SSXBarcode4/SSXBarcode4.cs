@@ -92,9 +92,8 @@ namespace DorreVik.WinForms.SSXBarcode4
                 ErrorHandler.HandleBarcodeError(Err);
             }
 
-            // The delegate is kept in a static field so the garbage collector does not free it
-            // while native code may still call it. A second instance replaces the reference held
-            // for the first.
+            // Each instance keeps its own delegate in a field, so the garbage collector does not
+            // free it while native code may still call it.
             ptrDesignRun = new WorkerImports.DesignRunProc(OnDesignRun);
             WorkerImports.SetDesignRun(BarcodeId, ptrDesignRun, USELESS_PARAM);
 
@@ -149,7 +148,7 @@ namespace DorreVik.WinForms.SSXBarcode4
             WorkerImports.UnloadWorkerDll();
         }
 
-        internal static WorkerImports.DesignRunProc ptrDesignRun = null;
+        internal WorkerImports.DesignRunProc ptrDesignRun = null;
 
 		#region Public Method
 

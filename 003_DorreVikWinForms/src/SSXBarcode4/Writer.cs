@@ -112,7 +112,7 @@ namespace DorreVik.WinForms.SSXBarcode4
 		private bool disposed = false; //Flag to detect redundant calls
 
 		//Disposes managed and unmanaged resources
-		private void Dispose(bool disposing)
+		protected void Dispose(bool disposing)
 		{
 			if (!disposed) //Cannot allow redundant calls because will release unmanaged resources in indetermined order
 			{
@@ -310,7 +310,8 @@ namespace DorreVik.WinForms.SSXBarcode4
 
 			int iRet = 0;
 			int bitmap = 0;
-			lock(BCParent)
+			// Writers without a parent share engine id 0, and so share one lock.
+			lock((object)BCParent ?? typeof(WriterBase))
 			{
 				LoadWriterParameters();
 
@@ -671,7 +672,7 @@ namespace DorreVik.WinForms.SSXBarcode4
 
 		~Writer()
 		{
-			Dispose();
+			Dispose(false);
 		}
 
 		/// <summary>
