@@ -58,6 +58,10 @@ public class SoftwareUpdateTests : IDisposable
         Assert.Equal(2, updatesFound);
         Assert.Equal(new[] { server.Url("r101.zip"), server.Url("r110.zip") }, downloadUrls);
         Assert.StartsWith("GET /app.xml ", server.Requests[0]);
+
+        // A four-group build, as GetAssemblyFileVersion gives it, against three-group releases.
+        Assert.True(Connect().IsNewVersionAvailable("demo", "1.0.0.0", out updatesFound, out downloadUrls));
+        Assert.Equal(new[] { server.Url("r101.zip"), server.Url("r110.zip") }, downloadUrls);
     }
 
     [Fact]

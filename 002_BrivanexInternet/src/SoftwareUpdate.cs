@@ -47,7 +47,7 @@ namespace Brivanex.Internet
 			}
 
 			byte[] b = wc.DownloadData(applicationXmlUrl);
-			this.xml = System.Text.ASCIIEncoding.ASCII.GetString(b, 0, b.Length);
+			this.xml = System.Text.Encoding.UTF8.GetString(b, 0, b.Length);
 			this.filesToUnzip = new System.Collections.ArrayList();
 		}
 
@@ -86,9 +86,16 @@ namespace Brivanex.Internet
 						foreach (XmlNode release in releases)
 						{
 							string build = release.Attributes["build"].InnerText;
-							int i32Build = System.Convert.ToInt32(build.Replace(".", ""));
+							// Compared digit group by digit group; a missing group counts as 0.
+							string[] releaseGroups = build.Split('.');
+							string[] installedGroups = buildNumber.Split('.');
+							int i32Compare = 0;
+							for (int g = 0; i32Compare == 0 && g < Math.Max(releaseGroups.Length, installedGroups.Length); g++)
+							{
+								i32Compare = (g < releaseGroups.Length ? System.Convert.ToInt32(releaseGroups[g]) : 0).CompareTo(g < installedGroups.Length ? System.Convert.ToInt32(installedGroups[g]) : 0);
+							}
 
-							if(i32Build > System.Convert.ToInt32(buildNumber.Replace(".","")))
+							if(i32Compare > 0)
 							{
 								updatesFound++;
 								downloadUrlsList.Add(release.Attributes["download"].InnerText);
@@ -117,13 +124,15 @@ namespace Brivanex.Internet
 
 		public bool Download(string url)
 		{
+			Stream strm = null;
+			System.IO.FileStream fileSreamOut = null;
 			try
 			{
-				Stream strm = _wc.OpenRead(url);
+				strm = _wc.OpenRead(url);
 				string tempZipFileName = Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
 				tempZipFileName = tempZipFileName + "\\" + System.Guid.NewGuid() + ".zip";
 
-				System.IO.FileStream fileSreamOut = new System.IO.FileStream(tempZipFileName, System.IO.FileMode.CreateNew, System.IO.FileAccess.Write);
+				fileSreamOut = new System.IO.FileStream(tempZipFileName, System.IO.FileMode.CreateNew, System.IO.FileAccess.Write);
 				byte[] b = new Byte[1024];
 				int i = 0;
 				int bytesRead = 0;
@@ -136,7 +145,9 @@ namespace Brivanex.Internet
 					_req1.Proxy.Credentials = this._credential;
 				}
 				SoftwareUpdateEventArgs ev = new SoftwareUpdateEventArgs();
-				ev.totalDownloadSize = System.Convert.ToInt32(_req1.GetResponse().ContentLength);
+				WebResponse _resp1 = _req1.GetResponse();
+				ev.totalDownloadSize = System.Convert.ToInt32(_resp1.ContentLength);
+				_resp1.Close();
 
 				while ((i = strm.Read(b, 0, b.Length)) != 0)
 				{
@@ -164,6 +175,11 @@ namespace Brivanex.Internet
 			catch (Exception e)
 			{
 				throw e;
+			}
+			finally
+			{
+				if (fileSreamOut != null) fileSreamOut.Close();
+				if (strm != null) strm.Close();
 			}
 		}
 
