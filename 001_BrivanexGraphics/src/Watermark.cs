@@ -79,6 +79,9 @@ namespace Brivanex.Graphics
 			                  0,0,
 			                  phWidth,
 			                  phHeight);
+			// The photo is copied now, so its file is released before the save, which may write
+			// over it, and before any throw below.
+			imgPhoto.Dispose();
 			grPhoto.SmoothingMode = SmoothingMode.AntiAlias;
 			///////////////////////////
 			SizeF crSize = grPhoto.MeasureString(text,aFont);
@@ -88,6 +91,7 @@ namespace Brivanex.Graphics
 			///////////////////////////////
 			while(crSize.Width+40> phWidth)
 			{
+				aFont.Dispose();
 				aFont = new Font(this.WatermarkFont,
 				                 fontSize=fontSize-1, fontStyle);
 				crSize = grPhoto.MeasureString(text,aFont);
@@ -181,7 +185,11 @@ namespace Brivanex.Graphics
 			// Сохраняем как JPEG
 			///////////////////////////////
 			bmPhoto.Save(this.OutputJPG,ImageFormat.Jpeg);
-			imgPhoto.Dispose();
+			grPhoto.Dispose();
+			bmPhoto.Dispose();
+			aFont.Dispose();
+			semiTransBrush.Dispose();
+			semiTransBrush2.Dispose();
 			}catch(Exception ex){
 				throw ex;
 			}
