@@ -83,12 +83,12 @@ namespace Brivanex.Internet
 					if (appNode != null)
 					{
 						XmlNodeList releases = appNode.SelectNodes("release");
+						string[] installedGroups = buildNumber.Split('.');
 						foreach (XmlNode release in releases)
 						{
 							string build = release.Attributes["build"].InnerText;
 							// Compared digit group by digit group; a missing group counts as 0.
 							string[] releaseGroups = build.Split('.');
-							string[] installedGroups = buildNumber.Split('.');
 							int i32Compare = 0;
 							for (int g = 0; i32Compare == 0 && g < Math.Max(releaseGroups.Length, installedGroups.Length); g++)
 							{
