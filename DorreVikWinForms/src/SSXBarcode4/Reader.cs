@@ -316,8 +316,7 @@ namespace DorreVik.WinForms.SSXBarcode4
                 }
                 // The engine returns the area as four separate values; they are packed back into a
                 // Rectangle as X, Y, Width, Height.
-                Rectangle tempRectangle = new Rectangle(opX, opY, opWidth, opHeight);
-                return tempRectangle;
+                return new Rectangle(opX, opY, opWidth, opHeight);
             }
             set
             {
@@ -362,7 +361,7 @@ namespace DorreVik.WinForms.SSXBarcode4
                     // Code128 at i=11, in that order. Bits 25 and up match no case and are
                     // dropped. At i=31 the double-to-int cast overflows to int.MinValue, which
                     // still matches no case.
-                    switch ((int)(possible & (int)Math.Pow(2, i)))
+                    switch (possible & (int)Math.Pow(2, i))
                     {
                         case 1:
                             barcodeTypes.SetValue(BarcodeType.Industry2of5Barcode, found);

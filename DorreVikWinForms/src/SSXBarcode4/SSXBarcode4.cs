@@ -60,9 +60,7 @@ namespace DorreVik.WinForms.SSXBarcode4
         public SSXBarcode()
         {
             int Err = 0;
-            // The instance is not used further; the native DLL is loaded from the embedded
-            // resource before any Worker call below.
-            WorkerImports Tmp = new WorkerImports();
+            // The native DLL is loaded from the embedded resource before any Worker call below.
             WorkerImports.LoadWorkerDllFromResource();
             int DesignMode;
 

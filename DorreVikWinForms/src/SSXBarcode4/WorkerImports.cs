@@ -14,7 +14,7 @@ namespace DorreVik.WinForms.SSXBarcode4
 	{
         /// <summary>
         /// This identifier is passed to the loader together with the file and resource names. The
-        /// loader code is not shown, so what it does with it is not stated here.
+        /// loader names the folder it extracts the worker to after it.
         /// </summary>
         private const string barcodeGuid = "{910C2D68-849A-4857-9D2A-36F0AE455E64}";
 		private static bool workerDllLoaded = false;

@@ -144,23 +144,23 @@ namespace DorreVik.WinForms.SSXBarcode4
 
 			// ToHfont creates a new GDI font on each call. It is deleted after the worker call so
 			// repeated Create calls do not pile up GDI handles.
-			IntPtr intPtr = TextFont.ToHfont();
+			IntPtr hFont = TextFont.ToHfont();
 
-			iRet = WorkerImports.WorkerSetTextFont(BarcodeId, intPtr);
+			iRet = WorkerImports.WorkerSetTextFont(BarcodeId, hFont);
 			if (iRet != 0)
 			{
 				ErrorHandler.HandleBarcodeError(iRet);
 			}
-			DeleteObject(intPtr);
+			DeleteObject(hFont);
 
-			intPtr = outsideTextFont.ToHfont();
+			hFont = outsideTextFont.ToHfont();
 
-			iRet = WorkerImports.WorkerSetOutsideTextFont(BarcodeId, intPtr);
+			iRet = WorkerImports.WorkerSetOutsideTextFont(BarcodeId, hFont);
 			if (iRet != 0)
 			{
 				ErrorHandler.HandleBarcodeError(iRet);
 			}
-			DeleteObject(intPtr);
+			DeleteObject(hFont);
 
 			// Convert.ToInt32 maps true to 1 and false to 0, which are the flag values the worker
 			// expects.
@@ -264,7 +264,7 @@ namespace DorreVik.WinForms.SSXBarcode4
 
 			// An empty array sends length 0. BarcodeData may be set to null, and the Length read
 			// here would then throw.
-			iRet = WorkerImports.WorkerSetMakeBarcodeDataValue(BarcodeId, barcodeData, (int)barcodeData.Length);
+			iRet = WorkerImports.WorkerSetMakeBarcodeDataValue(BarcodeId, barcodeData, barcodeData.Length);
 			if (iRet != 0)
 			{
 				ErrorHandler.HandleBarcodeError(iRet);
@@ -406,8 +406,7 @@ namespace DorreVik.WinForms.SSXBarcode4
 			// Exposed as an int: 1 means on and 0 means off.
 			get 
 			{
-				int iRet = (checkSum ? 1 : 0);
-				return iRet;
+				return (checkSum ? 1 : 0);
 			}
 			set 
 			{
