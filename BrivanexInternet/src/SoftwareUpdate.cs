@@ -137,17 +137,17 @@ namespace Brivanex.Internet
 				int i = 0;
 				int bytesRead = 0;
 				
-				System.Net.WebRequest _req1 = System.Net.WebRequest.Create(url);
+				System.Net.WebRequest sizeRequest = System.Net.WebRequest.Create(url);
 				if (_credential != null)
 				{
-					_req1.Credentials = this._credential;
-					_req1.Proxy = this._webProxy;
-					_req1.Proxy.Credentials = this._credential;
+					sizeRequest.Credentials = this._credential;
+					sizeRequest.Proxy = this._webProxy;
+					sizeRequest.Proxy.Credentials = this._credential;
 				}
 				SoftwareUpdateEventArgs ev = new SoftwareUpdateEventArgs();
-				WebResponse _resp1 = _req1.GetResponse();
-				ev.totalDownloadSize = System.Convert.ToInt32(_resp1.ContentLength);
-				_resp1.Close();
+				WebResponse sizeResponse = sizeRequest.GetResponse();
+				ev.totalDownloadSize = System.Convert.ToInt32(sizeResponse.ContentLength);
+				sizeResponse.Close();
 
 				while ((i = strm.Read(b, 0, b.Length)) != 0)
 				{
@@ -169,7 +169,7 @@ namespace Brivanex.Internet
 					this.filesToUnzip.Add(tempZipFileName);
 				}
 
-				_req1.Abort();
+				sizeRequest.Abort();
 				return true;
 			}
 			catch (Exception e)
